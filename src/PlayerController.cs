@@ -201,6 +201,11 @@ public class PlayerController : MonoBehaviour {
                     
                     // Stop the player from picking up any more items for now
                     canPickUpItems = false;
+                    
+                    // Record the attached item as held, as the pickup above does
+                    isPlayerHoldingItem = true;
+                    itemInHand = itemNearPlayer;
+                    itemNearPlayer = null;
                 }
             }
             

@@ -112,13 +112,17 @@ public class PlayerTests {
 	}
 
 	[Fact]
-	public void UseWhileHoldingNearAnotherIgnoresThatOnesCollision () {
+	public void UseWhileHoldingNearAnotherSwapsAndIgnoresThatOnesCollision () {
 		NextTo(Engine.item1);
 		Engine.Frame("Use");
 		NextTo(Engine.item2);
 		Engine.Frame("Use");
+		Assert.Same(Engine.item2, controller.itemInHand);
+		Assert.True(controller.isPlayerHoldingItem);
 		Assert.True(Engine.item2.GetComponent<IgnoreCollisionWithPlayer>().enabled);
 		Engine.Frame("");
 		Assert.True(Physics.GetIgnoreCollision(Engine.player.collider, Engine.item2.collider));
+		Engine.Frame("Use");
+		Assert.Same(Engine.world.transform, Engine.item2.transform.parent);
 	}
 }
