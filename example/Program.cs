@@ -85,9 +85,11 @@ public static class Engine {
 			body.velocity.y = Math.Max(body.velocity.y, 0);
 			o.SendMessage("OnCollisionStay", new Collision());
 		}
-		foreach (SphereCollider sphere in GameObject.scene.SelectMany(o => o.GetComponents<SphereCollider>()).ToArray())
-			if (!sphere.enabled || (sphere.transform.position - player.transform.position).magnitude >= sphere.radius) inside.Remove(sphere);
-			else if (inside.Add(sphere)) player.SendMessage("OnTriggerEnter", sphere);
+		foreach (SphereCollider sphere in GameObject.scene.SelectMany(o => o.GetComponents<SphereCollider>()).ToArray()) {
+			bool near = (sphere.transform.position - player.transform.position).magnitude < sphere.radius;
+			if (!sphere.enabled) inside.Remove(sphere);
+			else if (near ? inside.Add(sphere) : inside.Remove(sphere)) player.SendMessage(near ? "OnTriggerEnter" : "OnTriggerExit", sphere);
+		}
 		foreach (MonoBehaviour b in behaviours) if (b.enabled) Call(b, "Update");
 		PlayerController controller = player.GetComponent<PlayerController>();
 		Vector3 facing = player.transform.TransformDirection(Vector3.forward);

@@ -43,6 +43,7 @@ public class PlayerController : MonoBehaviour {
 	public float maxVelocityChange = 5.0f;			// Max velocity change allowed per frame
 	
 	public bool canJump = true;						// Should the player be able to jump?
+	private bool nothingAhead = true;				// Is the way ahead clear? Set on each contact
 	/// <summary>
 	/// Apex height, turned into launch speed with v = sqrt(2gh).
 	/// </summary>
@@ -105,7 +106,7 @@ public class PlayerController : MonoBehaviour {
             rigidbody.AddForce(velocityChange, ForceMode.VelocityChange);
             
             // Allow the player to jump
-            if (canJump && Input.GetButtonDown("Jump")) {
+            if (canJump && nothingAhead && Input.GetButtonDown("Jump")) {
                 // With jumpHeight 1 and gravity 10 this gives sqrt(20), about 4.47 units per
                 // second upward.
                 rigidbody.velocity = new Vector3(velocity.x, CalculateJumpVerticalSpeed(), velocity.z);
@@ -184,8 +185,13 @@ public class PlayerController : MonoBehaviour {
                 // This runs when an item is still recorded as near after the branch above. It
                 // attaches that item and turns on its IgnoreCollisionWithPlayer.
                 if (itemNearPlayer != null) {
-                	// Enables the script IgnoreCollisionWIthPlayer on the item so that it will ignore collision with the player while attached
-	                itemNearPlayer.gameObject.GetComponent<IgnoreCollisionWithPlayer>().enabled = true;
+                	// Enables the script IgnoreCollisionWIthPlayer on the item, where it has one, so that it will ignore collision with the player while attached
+	                IgnoreCollisionWithPlayer ignore = itemNearPlayer.gameObject.GetComponent<IgnoreCollisionWithPlayer>();
+	                if (ignore != null) {
+	                	ignore.enabled = true;
+	                }
+	                // Its Start runs only once, so the pair is ignored here as well for each later swap.
+	                Physics.IgnoreCollision(collider, itemNearPlayer.collider);
 	                
                     // Attach the gameObject itemNearPlayer to hands.
                     itemNearPlayer.transform.parent = hands.transform;
@@ -228,15 +234,15 @@ public class PlayerController : MonoBehaviour {
         Vector3 forwardDirection = gameObject.transform.TransformDirection(Vector3.forward);
         
         if (Physics.Raycast(gameObject.transform.position, downDirection, 1)) {
-        	canJump = true;
+        	nothingAhead = true;
         }
         
-        // This result overrides the downward check. Jumping is refused only while something lies
+        // This result overrides the downward check. Jumping is refused while something lies
         // within 0.5 units ahead of the player.
         if(Physics.Raycast(gameObject.transform.position, forwardDirection, 0.5f)) {
-        	canJump = false;
+        	nothingAhead = false;
         } else {
-        	canJump = true;
+        	nothingAhead = true;
         }
     }
 
@@ -252,8 +258,18 @@ public class PlayerController : MonoBehaviour {
     
     // For Items (START)
 	void OnTriggerEnter(Collider trigger) {
-		// Gets the object basBone.Pickup and gets its parent Baseone which is the object for the item.
-        itemNearPlayer = trigger.gameObject.transform.parent.gameObject;
+		// Gets the object basBone.Pickup and gets its parent Baseone which is the object for the item, if it is marked Item.
+		Transform item = trigger.gameObject.transform.parent;
+		if (item != null && item.GetComponent<Item>() != null) {
+			itemNearPlayer = item.gameObject;
+		}
+	}
+	
+	// Forgets the item near once the player leaves its Pickup sphere.
+	void OnTriggerExit(Collider trigger) {
+		if (itemNearPlayer != null && trigger.gameObject.transform.parent == itemNearPlayer.transform) {
+			itemNearPlayer = null;
+		}
 	}
 	// For Items (STOP)
 }

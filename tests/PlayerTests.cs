@@ -59,18 +59,21 @@ public class PlayerTests {
 	public void JumpIsRefusedWhileABoxLiesJustAhead () {
 		Engine.item1.transform.position = new Vector3(0, 0.5f, 0.9f);
 		Engine.Frame("");
-		Assert.False(controller.canJump);
 		Engine.Frame("Jump");
 		Assert.Equal(0, body.velocity.y, 3);
 		Engine.item1.transform.position = new Vector3(0, 0.5f, 1.1f);
 		Engine.Frame("");
-		Assert.True(controller.canJump);
+		Engine.Frame("Jump");
+		Assert.True(body.velocity.y > 0);
 	}
 
 	[Fact]
 	public void UsePicksUpTheItemNearAndDropsItBack () {
+		new GameObject("Loose").AddComponent<SphereCollider>().radius = 1;
+		Engine.ground.AddComponent<SphereCollider>().radius = 2;
 		Engine.Frame("Use");
 		Assert.Null(controller.itemInHand);
+		Assert.Null(controller.itemNearPlayer);
 		NextTo(Engine.item1);
 		Engine.Frame("Use");
 		Transform hands = Engine.player.transform.Find("Hands");
@@ -88,6 +91,11 @@ public class PlayerTests {
 		Assert.True(Engine.item1.transform.Find("Pickup").GetComponent<SphereCollider>().enabled);
 		Assert.False(Physics.GetIgnoreCollision(Engine.player.collider, Engine.item1.collider));
 		Assert.Null(controller.itemInHand);
+		Engine.Frame("");
+		Assert.Same(Engine.item1, controller.itemNearPlayer);
+		Engine.player.transform.position = new Vector3(0, 0.5f, -5);
+		Engine.Frame("");
+		Assert.Null(controller.itemNearPlayer);
 	}
 
 	[Fact]
@@ -124,5 +132,16 @@ public class PlayerTests {
 		Assert.True(Physics.GetIgnoreCollision(Engine.player.collider, Engine.item2.collider));
 		Engine.Frame("Use");
 		Assert.Same(Engine.world.transform, Engine.item2.transform.parent);
+		GameObject bare = new GameObject("Bare");
+		bare.AddComponent<Item>();
+		bare.AddComponent<BoxCollider>();
+		bare.AddComponent<Rigidbody>();
+		SphereCollider pickup = new GameObject("Pickup").AddComponent<SphereCollider>();
+		pickup.transform.parent = bare.transform;
+		pickup.radius = 9;
+		Engine.Frame("");
+		Engine.Frame("Use");
+		Assert.Same(bare, controller.itemInHand);
+		Assert.True(Physics.GetIgnoreCollision(Engine.player.collider, bare.collider));
 	}
 }
