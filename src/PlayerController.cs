@@ -121,13 +121,13 @@ public class PlayerController : MonoBehaviour {
             		if (itemNearPlayer != null) {
             			// Add our colliders to a temporary variable for ease of typing
 		            	Collider playerCollider = gameObject.GetComponent<BoxCollider>();
-		            	Collider itemCollider = itemNearPlayer.gameObject.GetComponent<BoxCollider>();
+		            	Collider itemCollider = itemNearPlayer.GetComponent<BoxCollider>();
 		            	
 		            	// This stops the kinematic item in the hands from pushing the player's own
 		            	// body.
 		            	Physics.IgnoreCollision(playerCollider, itemCollider);
 
-		            	(itemNearPlayer.transform.Find("Pickup").gameObject.GetComponent<SphereCollider>()).enabled = false;
+		            	itemNearPlayer.transform.Find("Pickup").gameObject.GetComponent<SphereCollider>().enabled = false;
 		            	
 	                    // Attach the gameObject itemNearPlayer to hands.
 	                    itemNearPlayer.transform.parent = hands.transform;
@@ -139,7 +139,7 @@ public class PlayerController : MonoBehaviour {
 	                    itemNearPlayer.rigidbody.rotation = hands.transform.rotation;
 
 	                    // Set the objects position to hands position
-	                    itemNearPlayer.transform.position = new Vector3(hands.transform.position.x, hands.transform.position.y, hands.transform.position.z);
+	                    itemNearPlayer.transform.position = hands.transform.position;
 	                    
 	                    // Stop the player from picking up any more items for now
 	                    canPickUpItems = false;
@@ -161,7 +161,7 @@ public class PlayerController : MonoBehaviour {
                 	if (itemInHand != null) {
                 		// Add our colliders to a temporary variable for ease of typing
 		            	Collider playerCollider = gameObject.GetComponent<BoxCollider>();
-		            	Collider itemCollider = itemInHand.gameObject.GetComponent<BoxCollider>();
+		            	Collider itemCollider = itemInHand.GetComponent<BoxCollider>();
 		            	
 		            	// Collisions between player and item are restored so a dropped item is
 		            	// solid again.
@@ -174,7 +174,7 @@ public class PlayerController : MonoBehaviour {
 			            // Puts the object back into the world so that it is what it should be called, a world object
 			            itemInHand.transform.parent = worldObject.transform;
 			            
-			            (itemInHand.transform.Find("Pickup").gameObject.GetComponent<SphereCollider>()).enabled = true;
+			            itemInHand.transform.Find("Pickup").gameObject.GetComponent<SphereCollider>().enabled = true;
 			            
 			            canPickUpItems = true;
 	               	 	isPlayerHoldingItem = false;
@@ -186,7 +186,7 @@ public class PlayerController : MonoBehaviour {
                 // attaches that item and turns on its IgnoreCollisionWithPlayer.
                 if (itemNearPlayer != null) {
                 	// Enables the script IgnoreCollisionWIthPlayer on the item, where it has one, so that it will ignore collision with the player while attached
-	                IgnoreCollisionWithPlayer ignore = itemNearPlayer.gameObject.GetComponent<IgnoreCollisionWithPlayer>();
+	                IgnoreCollisionWithPlayer ignore = itemNearPlayer.GetComponent<IgnoreCollisionWithPlayer>();
 	                if (ignore != null) {
 	                	ignore.enabled = true;
 	                }
@@ -203,7 +203,7 @@ public class PlayerController : MonoBehaviour {
                     itemNearPlayer.rigidbody.rotation = hands.transform.rotation;
 
                     // Set the objects position to hands position
-                    itemNearPlayer.transform.position = new Vector3(hands.transform.position.x, hands.transform.position.y, hands.transform.position.z);
+                    itemNearPlayer.transform.position = hands.transform.position;
                     
                     // Stop the player from picking up any more items for now
                     canPickUpItems = false;
